@@ -1,0 +1,9 @@
+namespace DralaRex.ScaleManager.ProcessesData.ScaleHeader
+{
+    /// <summary>
+    /// Marks header plugins.
+    /// </summary>
+    public interface IProcessesScaleHeader
+    {
+    }
+}
