@@ -27,7 +27,7 @@ namespace DralaRex.ScaleManager
             _dataSet = new DataSet();
             _ScaleInfoFullPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "ScaleInfo.xml");
             // The schema file is only the seed copied when ScaleInfo.xml does not exist yet.
-            _SchemaFullPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Schema\\ScaleInfo.xml");
+            _SchemaFullPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Schema", "ScaleInfo.xml");
         }
 
         #region ListScaleInfo
