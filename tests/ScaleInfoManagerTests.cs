@@ -1,6 +1,5 @@
 using System.IO;
 using System.Reflection;
-using DralaRex.ScaleManager;
 using DralaRex.Utility;
 using Xunit;
 
