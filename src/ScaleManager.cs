@@ -179,7 +179,6 @@ namespace DralaRex.ScaleManager
             }
             _recvDataStruct.ScaleHeaderStruct = (IScaleHeaderStruct)headerStruct;
             // The header plugin's output becomes the payload plugin's input.
-            recvbuff = new byte[outBuff.Length];
             recvbuff = outBuff;
             //处理衡器数据
             MTLogger.WriteLog("Process Scale Data", LogLevel.Information);
