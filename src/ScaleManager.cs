@@ -169,25 +169,25 @@ namespace DralaRex.ScaleManager
             // plugin.
             _scaleType = scaleInfo.ScaleType.ToLower();
             MTLogger.WriteLog("Process Scale Header", LogLevel.Information);
-            IStruct headerStruct;
+            IStruct outStruct;
             byte[] outBuff;
             //处理衡器头部数据
-            if (!(_processesScaleHeaderList[_scaleType]).ProcessesData(recvbuff, ref scaleInfo, out headerStruct, out outBuff))
+            if (!_processesScaleHeaderList[_scaleType].ProcessesData(recvbuff, ref scaleInfo, out outStruct, out outBuff))
             {
                 MTLogger.WriteLog("Process Scale Header Fail", LogLevel.Information);
                 return false;
             }
-            _recvDataStruct.ScaleHeaderStruct = (IScaleHeaderStruct)headerStruct;
+            _recvDataStruct.ScaleHeaderStruct = (IScaleHeaderStruct)outStruct;
             // The header plugin's output becomes the payload plugin's input.
             recvbuff = outBuff;
             //处理衡器数据
             MTLogger.WriteLog("Process Scale Data", LogLevel.Information);
-            if (!_processesScaleDataList[_scaleType].ProcessesData(recvbuff, ref scaleInfo, out headerStruct, out outBuff))
+            if (!_processesScaleDataList[_scaleType].ProcessesData(recvbuff, ref scaleInfo, out outStruct, out outBuff))
             {
                 MTLogger.WriteLog("Process Scale Data Fail", LogLevel.Information);
                 return false;
             }
-            _recvDataStruct.ScaleDataStruct = (IScaleDataStruct)headerStruct;
+            _recvDataStruct.ScaleDataStruct = (IScaleDataStruct)outStruct;
             // Keeps the last four hex digits, the final two bytes, e.g. bytes 0A-1B-2C give
             // "0A1B2C" and then "1B2C"; fewer than two bytes makes Substring throw.
             _recvDataStruct.Hash = BitConverter.ToString(outBuff).Replace("-", "");
