@@ -111,13 +111,13 @@ namespace DralaRex.ScaleManager
                 {
                     if (t.IsClass && !t.IsAbstract && t.BaseType == typeof(AbstractProcessesScaleHeader))
                     {
-                        AbstractProcessesScaleHeader assRef
+                        AbstractProcessesScaleHeader processesScaleHeader
                             = (AbstractProcessesScaleHeader)Assembly.Load(t.Assembly.FullName).CreateInstance(t.FullName);
                         // Keys are lower-cased and the first plugin found for a type wins; later
                         // duplicates are dropped silently.
-                        if (!string.IsNullOrEmpty(assRef.ScaleType) && !_processesScaleHeaderList.ContainsKey(assRef.ScaleType.ToLower()))
+                        if (!string.IsNullOrEmpty(processesScaleHeader.ScaleType) && !_processesScaleHeaderList.ContainsKey(processesScaleHeader.ScaleType.ToLower()))
                         {
-                            _processesScaleHeaderList.Add(assRef.ScaleType.ToLower(), assRef);
+                            _processesScaleHeaderList.Add(processesScaleHeader.ScaleType.ToLower(), processesScaleHeader);
                         }
                     }
                 }
@@ -138,15 +138,15 @@ namespace DralaRex.ScaleManager
                 {
                     if (t.IsClass && !t.IsAbstract && t.BaseType == typeof(AbstractProcessesScaleData))
                     {
-                        AbstractProcessesScaleData assRef
+                        AbstractProcessesScaleData processesScaleData
                             = (AbstractProcessesScaleData)Assembly.Load(t.Assembly.FullName).CreateInstance(t.FullName, false,                               
                                BindingFlags.Default, null, args, null, null);
                                
 
                         // The first payload plugin for a lower-cased type wins, as with headers.
-                        if (!string.IsNullOrEmpty(assRef.ScaleType) && !_processesScaleDataList.ContainsKey(assRef.ScaleType.ToLower()))
+                        if (!string.IsNullOrEmpty(processesScaleData.ScaleType) && !_processesScaleDataList.ContainsKey(processesScaleData.ScaleType.ToLower()))
                         {
-                            _processesScaleDataList.Add(assRef.ScaleType.ToLower(), assRef);
+                            _processesScaleDataList.Add(processesScaleData.ScaleType.ToLower(), processesScaleData);
                         }
                     }
                 }
