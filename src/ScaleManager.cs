@@ -158,8 +158,7 @@ namespace DralaRex.ScaleManager
         #region 处理衡器数据
         public bool ProcessesRecvData(byte[] recvbuff, MTUtility.TransMode transMode, ref ScaleInfo scaleInfo)
         {            
-            // A new ScaleInfo has no ScaleType set by the shown code, so ToLower below can fail
-            // for it.
+            // A new ScaleInfo has no ScaleType, so ToLower below throws for it.
             if (scaleInfo == null)
             {
                 scaleInfo = new ScaleInfo();                

@@ -10,8 +10,8 @@ namespace DralaRex.ScaleManager.ProcessesData.ScaleData
     public abstract class AbstractProcessesScaleData : IProcessesScaleData, IProcessesData
     {
         /// <summary>
-        /// Must be set by the subclass, lower-case insensitive, to match the header plugin of the
-        /// same scale type.
+        /// Must be set by the subclass to match, ignoring case, the header plugin of the same
+        /// scale type.
         /// </summary>
         protected string _scaleType;    //衡器类型
         protected IGenerateSequenceNumber _sequenceNumberManager;   //单号管理器
